@@ -115,7 +115,7 @@ public class Bomb : MonoBehaviour
 
 
            
-            GameObject bloodEffect = Instantiate(BombParticlePrefab);
+            GameObject bloodEffect = mBombParticle = Instantiate(BombParticlePrefab);
             bloodEffect.transform.position = transform.position;
 
            
