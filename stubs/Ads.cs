@@ -17,18 +17,11 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public enum AdPosition { Top, Bottom }
 
@@ -110,7 +103,7 @@ namespace GoogleMobileAds.Api
             }
             loaded = false;
             Debug.Log("AdMob: rewarded video played");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
     }

@@ -401,10 +401,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour { }
 
+    /// <summary>Nothing is drawn.</summary>
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     /// <summary>Keeps its clip and the last clip it played; nothing is heard.</summary>

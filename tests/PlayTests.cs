@@ -201,7 +201,7 @@ public class PlayTests
 
         Assert.False(Play.Find("Game").transform.Find("Bomb(Clone)").gameObject.activeSelf);
         Assert.Equal(new Vector2(20, 0), Body("Ball(Clone)").velocity);
-        Assert.True(Play.Find("BombParticle(Clone)").GetComponent<ParticleSystem>().isPlaying);
+        Assert.True(Play.Shown("BombParticle(Clone)"));
     }
 
     [Fact]
