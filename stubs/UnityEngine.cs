@@ -640,15 +640,8 @@ namespace UnityEngine
             {
                 CopyFields(pair.Key, pair.Value, map);
             }
-            if (parent != null)
-            {
-                copy.transform.m_Parent = parent;
-                parent.children.Add(copy.transform);
-            }
-            else
-            {
-                roots.Add(copy);
-            }
+            roots.Add(copy);
+            copy.transform.SetParent(parent, false);
             if (position.HasValue)
             {
                 copy.transform.position = position.Value;

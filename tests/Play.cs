@@ -51,10 +51,10 @@ static class Play
     }
 
     /// <summary>Puts the ball into the net and waits for the score and the next level.</summary>
-    public static void Score(string ball = "Ball(Clone)", float seconds = 2)
+    public static void Score()
     {
-        Run("enter " + ball + " net");
-        Host.Wait(seconds);
+        Run("enter Ball(Clone) net");
+        Host.Wait(2);
     }
 
     /// <summary>Builds levels until the given config index is on screen.</summary>
