@@ -26,14 +26,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame of 1/60 s: Start for scripts not yet started, Update, due invokes and
-        /// coroutines, the destroys asked for, then a scene load asked for.
+        /// One frame of 1/60 s: a scene load asked for, Start for scripts not yet started, Update,
+        /// due invokes and coroutines, then the destroys asked for.
         /// </summary>
         public static void Step()
         {
             Engine.frame++;
             Time.deltaTime = Time.timeScale / 60f;
             Engine.clock += Time.deltaTime;
+            if (Engine.pendingScene != null)
+            {
+                Load(Engine.pendingScene);
+            }
             foreach (var mb in Engine.behaviours.ToList())
             {
                 if (!mb.started && mb.IsActiveAndEnabled)
@@ -70,10 +74,6 @@ namespace UnityEngine
             }
             Engine.behaviours.RemoveAll(mb => mb.destroyed);
             Engine.ProcessDestroys();
-            if (Engine.pendingScene != null)
-            {
-                Load(Engine.pendingScene);
-            }
         }
 
         /// <summary>Runs the frames of that many seconds.</summary>

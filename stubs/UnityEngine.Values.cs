@@ -1,6 +1,6 @@
 // Stand-in for Unity's value types and small static helpers (UnityEngine): vectors, colours,
-// Mathf, Random, Debug, PlayerPrefs (in memory for the run), Time, Screen, JsonUtility and
-// ColorUtility. Not the engine; only what the game's scripts and the host call.
+// Mathf, Random, Debug, PlayerPrefs (kept in PlayerPrefs.json in the program's folder), Time,
+// Screen, JsonUtility and ColorUtility. Not the engine; only what the game's scripts and the host call.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -132,11 +132,19 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        // As on a device, the values outlast the program: read from the file on first use, written on each change.
+        static readonly string file = System.IO.Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
+        static Dictionary<string, int> ints;
 
-        public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => ints[key] = value;
-        public static void DeleteAll() => ints.Clear();
+        static Dictionary<string, int> Ints => ints ??= System.IO.File.Exists(file)
+            ? JsonSerializer.Deserialize<Dictionary<string, int>>(System.IO.File.ReadAllText(file))
+            : new Dictionary<string, int>();
+
+        public static int GetInt(string key, int defaultValue = 0) => Ints.TryGetValue(key, out int v) ? v : defaultValue;
+        public static void SetInt(string key, int value) { Ints[key] = value; Save(); }
+        public static void DeleteAll() { Ints.Clear(); Save(); }
+
+        static void Save() => System.IO.File.WriteAllText(file, JsonSerializer.Serialize(ints));
     }
 
     public static class Time
