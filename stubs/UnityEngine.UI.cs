@@ -60,7 +60,7 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>At the end of the frame, every root object not kept by DontDestroyOnLoad goes and the scene's builder runs.</summary>
+        /// <summary>At the start of the next frame, every root object not kept by DontDestroyOnLoad goes and the scene's builder runs.</summary>
         public static void LoadScene(string sceneName) => Engine.pendingScene = sceneName;
     }
 }
