@@ -641,6 +641,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         // After the third line nothing more can be drawn, so the outcome is checked now.
         if (mDraws.Count == 3)
         {
+            mCanDraw = false;
             Invoke("IsLevelPassed", 6);
 
             foreach (var ball in mCurrentBalls)

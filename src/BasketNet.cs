@@ -30,15 +30,15 @@ public class BasketNet : MonoBehaviour {
 
     public void OnCollisionEnter2D(Collision2D collision)
     {
-        // Post-increment: the squash runs when the count was 1 before this hit; Reset at the end
-        // of the tween sets the count back to 0.
+        // Post-increment: the squash runs when the count was 1 or 0 before this hit; Reset at the
+        // end of the tween sets the count back to 0.
         if (mCount++ == 1)
         {
             mIsCollision = true;
             runScaleAction();
           
         }
-        else if(mCount == 0)
+        else if(mCount == 1)
         {
             runScaleAction();
         }

@@ -92,6 +92,7 @@ public class PlayTests
 
         Assert.Equal(3, Play.Lines().Length);
         Assert.Equal(71, Play.Lines()[0].GetComponent<LineRenderer>().positionCount);
+        Assert.Equal(2, Play.Lines()[2].GetComponent<LineRenderer>().positionCount);
         Assert.Equal("pencil_grey", Play.Sprite("pencil3"));
     }
 
