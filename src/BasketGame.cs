@@ -307,6 +307,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         mLevel = -1;
 
         mStartGame = false;
+        mIsRelive = false;
 
         ShotInScore = 0;
         Game.PlayTimes++;

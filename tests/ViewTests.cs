@@ -62,6 +62,19 @@ public class ViewTests
     }
 
     [Fact]
+    public void ARestartAfterAReliveOffersTheContinueAgain()
+    {
+        Play.NewGame();
+        ScoreThenFail();
+        Play.Run("click continue onReliveClicked", "click BasketGame onRestartClicked");
+        Host.Step();
+
+        ScoreThenFail();
+
+        Assert.True(Play.Shown("continue"));
+    }
+
+    [Fact]
     public void EveryFifthPlayShowsAnInterstitialBeforeTheResult()
     {
         Play.NewGame();
