@@ -78,7 +78,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
     private bool mIsDark = true;
     public GameObject TutorialLine;
     public GameObject TutorialFinger;
-    private Tweener mTurtoriaTweener;
+    private Tweener mTutorialTweener;
     bool mIsPaused = false;
 
     [HideInInspector]
@@ -272,16 +272,16 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         TutorialLine.SetActive(true);
         TutorialFinger.SetActive(true);
 
-        if (mTurtoriaTweener == null)
+        if (mTutorialTweener == null)
         {
             // Created once and looped forever (-1); later calls restart the same tween instead of
             // stacking another.
-            mTurtoriaTweener = ((RectTransform)TutorialFinger.transform).DOAnchorPos(new Vector2(80, -210), 1.5f);
-            mTurtoriaTweener.SetLoops(-1);
+            mTutorialTweener = ((RectTransform)TutorialFinger.transform).DOAnchorPos(new Vector2(80, -210), 1.5f);
+            mTutorialTweener.SetLoops(-1);
         }
         else
         {
-            mTurtoriaTweener.Restart(true, -1);
+            mTutorialTweener.Restart(true, -1);
         }
     }
 
@@ -618,7 +618,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
             mStartGame = true;
             TutorialLine.SetActive(false);
             TutorialFinger.SetActive(false);
-            mTurtoriaTweener.Pause();
+            mTutorialTweener.Pause();
 
             Analysis.Instance.OnStartGamePlay();
         }
@@ -725,17 +725,17 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         Debug.Log(lr.startColor);
         Debug.Log(lr.endColor);
         lr.positionCount = ++mPointIdx;
-        // The variable holds a world position; z is zeroed so points lie on the 2D physics plane.
-        Vector3 color = Camera.main.ScreenToWorldPoint(start);
-        color.z = 0;
+        // z is zeroed so points lie on the 2D physics plane.
+        Vector3 worldPos = Camera.main.ScreenToWorldPoint(start);
+        worldPos.z = 0;
         // Points inside a net get no collider, so a line drawn through a net does not block balls
         // from entering it.
-        if (!isInBasketNet(color))
+        if (!isInBasketNet(worldPos))
         {
-            addCollidertoLine(obj, mLastDrawPos, color);
+            addCollidertoLine(obj, mLastDrawPos, worldPos);
         }
-        lr.SetPosition(mPointIdx - 1, color);
-        mLastDrawPos = color;
+        lr.SetPosition(mPointIdx - 1, worldPos);
+        mLastDrawPos = worldPos;
     }
 
     void addCollidertoLine(GameObject parent, Vector2 start, Vector2 end)
@@ -747,8 +747,8 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         }
         BoxCollider2D col = new GameObject("Collider").AddComponent<BoxCollider2D>();
         col.transform.parent = parent.transform;
-        float lenth = Vector2.Distance(start, end);
-        col.size = new Vector2(lenth, LineWidth);
+        float length = Vector2.Distance(start, end);
+        col.size = new Vector2(length, LineWidth);
         Vector2 midPoint = (start + end) / 2;
         col.transform.position = midPoint;
 
@@ -863,8 +863,8 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
             }
             Rigidbody2D rb  = ball.GetComponent<Rigidbody2D>();
             // Balls get a near-constant push: 1000 within one unit of the blast, 900 farther.
-            float ff = forceDirection.magnitude > 1 ? 900 :1000;
-            rb.AddForce(forceDirection.normalized * ff);       
+            float force = forceDirection.magnitude > 1 ? 900 :1000;
+            rb.AddForce(forceDirection.normalized * force);       
         }
 
         foreach(var bomb in mCurrentBombs)

@@ -115,12 +115,12 @@ public class Bomb : MonoBehaviour
 
 
            
-            GameObject bloodEffect = mBombParticle = Instantiate(BombParticlePrefab);
-            bloodEffect.transform.position = transform.position;
+            mBombParticle = Instantiate(BombParticlePrefab);
+            mBombParticle.transform.position = transform.position;
 
            
 
-            ParticleSystem ps = bloodEffect.GetComponent<ParticleSystem>();
+            ParticleSystem ps = mBombParticle.GetComponent<ParticleSystem>();
             ps.Play();
             BasketGame.Instance.ImpactedByBomb(transform.position);
         }

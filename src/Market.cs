@@ -75,7 +75,7 @@ public class Market : MonoBehaviour {
 	public void RefreshDiamondNum(int i = 0)
 	{
 		mCurrentDiamondNum += i;
-		refeshRandomBtn();
+		refreshRandomBtn();
 		DiamondNumText.gameObject.GetComponent<Text>().text = string.Empty + mCurrentDiamondNum;
 		//设置Gold缓存
 		PlayerPrefs.SetInt (PrefsName.savedNumberOfDiamonds, mCurrentDiamondNum);
@@ -269,7 +269,7 @@ public class Market : MonoBehaviour {
 		Analysis.Instance.OnClickWatchVideoCoin();
 	}
 
-	private void refeshRandomBtn()
+	private void refreshRandomBtn()
 	{
 		Image image = RandomBtn.GetComponent<Image>();
 		Button btn = RandomBtn.GetComponent<Button>();

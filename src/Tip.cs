@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class Tip : MonoBehaviour
 {
     public static Tip Instance;
-    private Text t;
+    private Text mText;
 
 
     private void Awake()
@@ -16,15 +16,15 @@ public class Tip : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        t = transform.Find("Tip").gameObject.GetComponent<Text>();
-        t.text = string.Empty;
+        mText = transform.Find("Tip").gameObject.GetComponent<Text>();
+        mText.text = string.Empty;
         gameObject.SetActive(false);
     }
 
     public void ShowTip(string tip)
     {
         gameObject.SetActive(true);
-        t.text = tip;
+        mText.text = tip;
 
         SpriteRenderer sp = GetComponent<SpriteRenderer>();
 
@@ -33,12 +33,12 @@ public class Tip : MonoBehaviour
         Sequence mySequence = DOTween.Sequence();
         mySequence.AppendInterval(1);
         mySequence.Append(sp.DOFade(0, 0.5f));
-        mySequence.Insert(1, t.DOFade(0, 0.5f));
+        mySequence.Insert(1, mText.DOFade(0, 0.5f));
         mySequence.AppendCallback(delegate()
         {
             HideTip();
             sp.DOFade(1, 0.2f);
-            t.DOFade(1, 0.2f);
+            mText.DOFade(1, 0.2f);
         });
 
         mySequence.Play();
