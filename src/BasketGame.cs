@@ -155,10 +155,9 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
     {
         foreach (var pencil in mPencils)
         {
-            GameObject obj = pencil as GameObject;
-            Image img = obj.GetComponent<Image>();
+            Image img = pencil.GetComponent<Image>();
             img.color = Color.white;
-            obj.SetActive(false);
+            pencil.SetActive(false);
         }
     }
 
@@ -168,10 +167,9 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
        
         foreach (var pencil in mPencils)
         {
-            GameObject obj = pencil as GameObject;
-            Image img = obj.GetComponent<Image>();
+            Image img = pencil.GetComponent<Image>();
             img.sprite = sp;
-            obj.SetActive(true);
+            pencil.SetActive(true);
         }
     }
 
@@ -182,7 +180,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         {
             return;
         }
-        GameObject pencil = mPencils[idx] as GameObject;
+        GameObject pencil = mPencils[idx];
         Image img = pencil.GetComponent<Image>();
         img.sprite = Resources.Load("pencil_grey", typeof(Sprite)) as Sprite;
       
@@ -418,7 +416,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
         if (net.activeSelf)
         {
             net.SetActive(false);
-            GameObject anim = GameObject.Instantiate(BasketNetAnimation) as GameObject;
+            GameObject anim = GameObject.Instantiate(BasketNetAnimation);
             anim.transform.position = net.transform.position;
             anim.GetComponent<Animator>().enabled = true;
         }
@@ -513,7 +511,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
 
     GameObject createSingleBasketNet(Vector2 pos)
     {
-        GameObject net = GameObject.Instantiate(BasketNetPrefab, transform.parent) as GameObject;
+        GameObject net = GameObject.Instantiate(BasketNetPrefab, transform.parent);
         net.transform.position = pos;
         net.SetActive(true);
         return net;
@@ -534,7 +532,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
 
     GameObject createSingleBall(Vector2 pos)
     {
-        GameObject ball = GameObject.Instantiate(BallPrefab, transform.parent) as GameObject;
+        GameObject ball = GameObject.Instantiate(BallPrefab, transform.parent);
         ball.transform.position = pos;
         ball.SetActive(true);
         return ball;
@@ -559,7 +557,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
 
     GameObject createSingleBomb(Vector2 pos)
     {
-        GameObject bomb = GameObject.Instantiate(BombPrefab, transform.parent) as GameObject;
+        GameObject bomb = GameObject.Instantiate(BombPrefab, transform.parent);
         bomb.transform.position = pos;
         bomb.SetActive(true);
         return bomb;
@@ -569,7 +567,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
     {
         foreach (BouncerData data in mCurrentLevelData.Bouncers)
         {
-            GameObject bouncer = GameObject.Instantiate(BouncerPrefab, transform.parent) as GameObject;
+            GameObject bouncer = GameObject.Instantiate(BouncerPrefab, transform.parent);
             bouncer.transform.position = data.pos;
             bouncer.SetActive(true);
             mOneLevelObj.Add(bouncer);
@@ -580,7 +578,7 @@ public class BasketGame : MonoBehaviour, IPointerUpHandler, IDragHandler, IPoint
     {
         foreach (DiamondData data in mCurrentLevelData.Diamonds)
         {
-            GameObject diamond = GameObject.Instantiate(DiamondPrefab, transform.parent) as GameObject;
+            GameObject diamond = GameObject.Instantiate(DiamondPrefab, transform.parent);
             diamond.transform.position = data.pos;
             diamond.SetActive(true);
             mOneLevelObj.Add(diamond);

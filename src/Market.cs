@@ -76,7 +76,7 @@ public class Market : MonoBehaviour {
 	{
 		mCurrentDiamondNum += i;
 		refreshRandomBtn();
-		DiamondNumText.gameObject.GetComponent<Text>().text = string.Empty + mCurrentDiamondNum;
+		DiamondNumText.text = string.Empty + mCurrentDiamondNum;
 		//设置Gold缓存
 		PlayerPrefs.SetInt (PrefsName.savedNumberOfDiamonds, mCurrentDiamondNum);
 
@@ -135,8 +135,6 @@ public class Market : MonoBehaviour {
 
 			}else
 				shopItem.SetType((SkinType)type);
-
-			var sr = BallSkinContent.parent.parent.gameObject.GetComponent<ScrollRect>();
 		}
 	}
 
@@ -207,7 +205,7 @@ public class Market : MonoBehaviour {
 
 		// 1 is the top of the scroll view. For example, with 12 items j is 3, so row 1 gives about
 		// 0.67.
-		sr.verticalNormalizedPosition = 1 - (float)row * 1 / j;
+		sr.verticalNormalizedPosition = 1 - (float)row / j;
 	}
 
 	public void onLineTabClicked()
@@ -226,7 +224,7 @@ public class Market : MonoBehaviour {
 
 		int j = mLineSkinItem.Count / 4;
 
-		sr.verticalNormalizedPosition = 1 - (float)row * 1 / j;
+		sr.verticalNormalizedPosition = 1 - (float)row / j;
 	}
 
 	/// <summary>
@@ -257,7 +255,7 @@ public class Market : MonoBehaviour {
 				RefreshDiamondNum(20);
 				GamePlay.Instance.coinVideoChanceToday --;
 				System.DateTime now = System.DateTime.Now;
-				string day = now.ToShortDateString().ToString();
+				string day = now.ToShortDateString();
 				// The remaining count is stored under a key suffixed with today's short date, so
 				// each day gets its own key.
 				PlayerPrefs.SetInt(PrefsName.CoinVideoChance + day, GamePlay.Instance.coinVideoChanceToday);
@@ -327,7 +325,7 @@ public class Market : MonoBehaviour {
 
 			int j = mBallSkinItem.Count / 4;
 
-			sr.verticalNormalizedPosition = 1 - (float)row * 1 / j;
+			sr.verticalNormalizedPosition = 1 - (float)row / j;
 
 			Debug.Log("random int idx = " + item);
 			// Selecting saves the new item as Selected and the old one as Open, so the random skin
@@ -361,7 +359,7 @@ public class Market : MonoBehaviour {
 
 			int j = mLineSkinItem.Count / 4;
 
-			sr.verticalNormalizedPosition = 1 - (float)row * 1 / j;
+			sr.verticalNormalizedPosition = 1 - (float)row / j;
 
 			Debug.Log("random int idx = " + item);
 			SetShopItemSelected(item);

@@ -79,7 +79,7 @@ public class ResultView : MonoBehaviour {
 				BasketGame.Instance.RefreshDiamondNum(20);
 				GamePlay.Instance.coinVideoChanceToday --;
 				System.DateTime now = System.DateTime.Now;
-				string day = now.ToShortDateString().ToString();
+				string day = now.ToShortDateString();
 				PlayerPrefs.SetInt(PrefsName.CoinVideoChance + day, GamePlay.Instance.coinVideoChanceToday);
 				Analysis.Instance.OnWatchVideoCoinSucc();
 			}
