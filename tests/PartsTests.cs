@@ -4,7 +4,7 @@ using QuavaVan;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15 to 17: events, the game config and the helpers.</summary>
+/// <summary>Events, the game config and the helpers.</summary>
 public class PartsTests
 {
     class Listener

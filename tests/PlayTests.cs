@@ -3,7 +3,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4 and 7 to 11: the game screen, played from the start.</summary>
+/// <summary>The game screen, played from the start.</summary>
 public class PlayTests
 {
     static Rigidbody2D Body(string name) => Play.Find(name).GetComponent<Rigidbody2D>();

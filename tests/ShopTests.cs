@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 12: the Market scene.</summary>
+/// <summary>The Market scene.</summary>
 public class ShopTests
 {
     static string Frame(string item) => Play.Find(item).transform.Find("frame").GetComponent<Image>().sprite.name;

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 5, 6, 13 and 14: continue, result, analytics and the tip.</summary>
+/// <summary>The continue and result views, analytics and the tip.</summary>
 public class ViewTests
 {
     static Text TipText => Play.Find("Tip").transform.Find("Tip").GetComponent<Text>();
